@@ -15,8 +15,6 @@ namespace GaugeStandIn {
         
         private int m_LastCookie;
         
-        private double m_Value;
-        
         /// <summary>The provider that the ComEventInterface attribute names, with this control as its container</summary>
         public readonly _BeauGaugeCtrlEvents_Event Events;
         
@@ -32,15 +30,10 @@ namespace GaugeStandIn {
             }
         }
         
-        public double Value {
-            get {
-                return m_Value;
-            }
-            set {
-                m_Value = value;
-                foreach (_BeauGaugeCtrlEvents tmpSink in new List<_BeauGaugeCtrlEvents>(m_Sinks.Values)) {
-                    tmpSink.ValueChanged(value);
-                }
+        /// <summary>Sets the gauge's value, which fires ValueChanged</summary>
+        public void SetValue(double newValue) {
+            foreach (_BeauGaugeCtrlEvents tmpSink in new List<_BeauGaugeCtrlEvents>(m_Sinks.Values)) {
+                tmpSink.ValueChanged(newValue);
             }
         }
         

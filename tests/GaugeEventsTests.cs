@@ -24,9 +24,9 @@ namespace Tests {
         public void HandlersGetValuesAndRightClicks() {
             gauge.Events.ValueChanged += Recorder("value");
             gauge.Events.RightClicked += () => received.Add("right click");
-            gauge.Value = 12.5;
+            gauge.SetValue(12.5);
             gauge.RightClick();
-            gauge.Value = -3;
+            gauge.SetValue(-3);
             Assert.Equal(new[] { "value 12.5", "right click", "value -3" }, received);
         }
         
@@ -38,11 +38,11 @@ namespace Tests {
             gauge.Events.ValueChanged += first;
             gauge.Events.ValueChanged += Recorder("second");
             gauge.Events.ValueChanged -= first;
-            gauge.Value = 1;
+            gauge.SetValue(1);
             gauge.RightClick();
             gauge.Events.RightClicked -= onRightClick;
             gauge.RightClick();
-            gauge.Value = 2;
+            gauge.SetValue(2);
             Assert.Equal(new[] { "second 1", "right click", "second 2" }, received);
             Assert.Equal(1, gauge.SinkCount);
         }
@@ -52,7 +52,7 @@ namespace Tests {
             gauge.Events.ValueChanged += Recorder("value");
             gauge.Events.RightClicked += () => received.Add("right click");
             ((IDisposable)(gauge.Events)).Dispose();
-            gauge.Value = 5;
+            gauge.SetValue(5);
             gauge.RightClick();
             Assert.Empty(received);
             Assert.Equal(0, gauge.SinkCount);
@@ -67,11 +67,11 @@ namespace Tests {
             gauge.Events.ValueChanged += twice;
             gauge.Events.ValueChanged += twice;
             gauge.Events.ValueChanged -= Recorder("never added");
-            gauge.Value = 1;
+            gauge.SetValue(1);
             gauge.Events.ValueChanged -= twice;
-            gauge.Value = 2;
+            gauge.SetValue(2);
             gauge.Events.ValueChanged -= twice;
-            gauge.Value = 3;
+            gauge.SetValue(3);
             Assert.Equal(new[] { "twice 1", "twice 1", "twice 2" }, received);
         }
     }

@@ -14,13 +14,13 @@ namespace GaugeExample {
             gauge.Events.RightClicked += () => Console.WriteLine("RightClicked");
             foreach (double value in new double[] { 10, 42.5, 99 }) {
                 Console.WriteLine("set {0}", value);
-                gauge.Value = value;
+                gauge.SetValue(value);
             }
             Console.WriteLine("right click");
             gauge.RightClick();
             gauge.Events.ValueChanged -= onValue;
             Console.WriteLine("ValueChanged handler removed; set 7");
-            gauge.Value = 7;
+            gauge.SetValue(7);
             Console.WriteLine("right click");
             gauge.RightClick();
             ((IDisposable)(gauge.Events)).Dispose();

@@ -1,5 +1,4 @@
 namespace BGV2ActiveXLib {
-    using System;
     using System.Runtime.InteropServices;
     
     
