@@ -24,7 +24,6 @@ namespace BGV2ActiveXLib {
         }
         
         private void Init() {
-            System.Runtime.InteropServices.ComTypes.IConnectionPoint tmpConnectionPoint = null;
             Guid tmpIID = new System.Guid(new byte[] {
                     209,
                     199,
@@ -43,8 +42,7 @@ namespace BGV2ActiveXLib {
                     205,
                     17});
             // This finds the connection point for the event interface whose IID is built above.
-            m_ConnectionPointContainer.FindConnectionPoint(ref tmpIID, out tmpConnectionPoint);
-            m_ConnectionPoint = ((System.Runtime.InteropServices.ComTypes.IConnectionPoint)(tmpConnectionPoint));
+            m_ConnectionPointContainer.FindConnectionPoint(ref tmpIID, out m_ConnectionPoint);
             m_aEventSinkHelpers = new System.Collections.ArrayList();
         }
         
@@ -57,11 +55,9 @@ namespace BGV2ActiveXLib {
                     Init();
                 }
                 _BeauGaugeCtrlEvents_SinkHelper tmpSink = new _BeauGaugeCtrlEvents_SinkHelper();
-                int tmpCookie = 0;
                 // Every handler gets its own sink and its own Advise cookie. Unadvise later needs
                 // exactly that cookie.
-                m_ConnectionPoint.Advise(tmpSink, out tmpCookie);
-                tmpSink.m_dwCookie = tmpCookie;
+                m_ConnectionPoint.Advise(tmpSink, out tmpSink.m_dwCookie);
                 tmpSink.m_ValueChangedDelegate = handler;
                 m_aEventSinkHelpers.Add(tmpSink);
             }
@@ -109,9 +105,7 @@ namespace BGV2ActiveXLib {
                     Init();
                 }
                 _BeauGaugeCtrlEvents_SinkHelper tmpSink = new _BeauGaugeCtrlEvents_SinkHelper();
-                int tmpCookie = 0;
-                m_ConnectionPoint.Advise(tmpSink, out tmpCookie);
-                tmpSink.m_dwCookie = tmpCookie;
+                m_ConnectionPoint.Advise(tmpSink, out tmpSink.m_dwCookie);
                 tmpSink.m_RightClickedDelegate = handler;
                 m_aEventSinkHelpers.Add(tmpSink);
             }
