@@ -74,12 +74,10 @@ namespace gpsGraphControl.WebBrowserMap
 		#region Callbacks from Javascript
 		
 		/// <summary>
-		/// Queried from page script; the shown code always returns false.
+		/// Queried by the page script as it loads; always false, so the page starts without the polyline.
 		/// </summary>
 		public bool IsPolylineEnabled() {
-			bool retVal = false;
-
-		    return retVal;
+			return false;
 		}
 		
 		public void JavaScriptDebugCallback(string s)
